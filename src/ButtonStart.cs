@@ -9,8 +9,37 @@ public class ButtonStart : MonoBehaviour
 {
     public GameObject secondWep, spellBox1, spellBox2;
 
+    /// <summary>
+    /// Saves the choices for the next visit, then hands the loadout to scene 2 on an object that
+    /// survives scene loads: the second weapon only when enabled, the spells only when enabled.
+    /// </summary>
     public void StartGame()
     {
+        CharacterSelectScreen css = GameObject.Find("CharacterSelectHolder").transform.Find("CharacterSelect").gameObject.GetComponent<CharacterSelectScreen>();
+        string saveLocation = css.version.GetSaveLocation("preferences");
+        ES3.Save("SaveVersion", css.version.saveVersion, saveLocation);
+        ES3.Save("CharacterIndex", css.currentCharacterIndex, saveLocation);
+        ES3.Save("Wep1Index", css.currentWep1Index, saveLocation);
+        ES3.Save("Wep1SpellIndex", css.currentWep1SpellIndex, saveLocation);
+        ES3.Save("Wep2Index", css.currentWep2Index, saveLocation);
+        ES3.Save("Wep2SpellIndex", css.currentWep2SpellIndex, saveLocation);
+        ES3.Save("StartWithSecondWep", css.secondWepEnabled, saveLocation);
+        ES3.Save("StartWithSpells", css.spellEnabled, saveLocation);
+
+        GameObject holder = new GameObject("CharacterInfoHolder");
+        CharacterInfoHolder loadout = holder.AddComponent<CharacterInfoHolder>();
+        loadout.weaponList[0] = css.currentWep1;
+        if (css.secondWepEnabled)
+        {
+            loadout.weaponList[1] = css.currentWep2;
+        }
+        if (css.spellEnabled)
+        {
+            loadout.spellList[0] = css.currentWep1Spell;
+            loadout.spellList[1] = loadout.weaponList[1] != null ? css.currentWep2Spell : null;
+        }
+        DontDestroyOnLoad(holder);
+
         SceneManager.LoadScene(2);
     }
 

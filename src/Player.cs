@@ -79,6 +79,13 @@ public class player : MonoBehaviour
 
         GameObject.Find("Canvas").transform.Find("UIStats").gameObject.SetActive(true);
 
+        // The loadout chosen on the character select, when the game was started from there.
+        GameObject holder = GameObject.Find("CharacterInfoHolder");
+        if (holder != null) {
+            weaponList = (GameObject[])holder.GetComponent<CharacterInfoHolder>().weaponList.Clone();
+            spellList = (GameObject[])holder.GetComponent<CharacterInfoHolder>().spellList.Clone();
+        }
+
         // Slot 0 must be filled in the inspector; other code reads weaponList[0] without a null
         // check.
         weapon = weaponList[0];

@@ -66,8 +66,8 @@ public class roomInfo : MonoBehaviour
                 foreach (Transform enemy in this.transform.Find("Enemies"))
                 {
                     // The bar shows the last boss found among the children. Every enemy must have
-                    // EnemyProperties.
-                    if (enemy.gameObject.GetComponent<EnemyProperties>().stats.boss)
+                    // an Enemy.
+                    if (enemy.gameObject.GetComponent<Enemy>().stats.boss)
                     {
                         bossBar.SetActive(true);
                         bossBar.GetComponent<UIBossBar>().bossEnemy = enemy.gameObject;

@@ -264,7 +264,7 @@ public static class Scenes
         Obj("RoomEdgesPlayer", room, active: false);
         Obj("ItemSpawners", room, active: false);
         GameObject trigger = Obj("RoomTrigger", room, tag: "RoomTrigger");
-        trigger.layer = Physics2D.IgnoreRaycastLayer;
+        trigger.layer = 2; // Ignore Raycast
         Box(trigger, 16, 10, true);
         // Walls all round; an open side has an exit that moves the player into the next room.
         foreach (var (side, x, y) in new[] { ('N', 0, 1), ('E', 1, 0), ('S', 0, -1), ('W', -1, 0) })

@@ -19,7 +19,6 @@ namespace UnityEngine
         }
         public static bool operator !=(Object a, Object b) => !(a == b);
         public static implicit operator bool(Object o) => !(o is null) && !o.IsDestroyed;
-        public override string ToString() => name;
 
         public static T Instantiate<T>(T original) where T : Object => (T)EngineHost.Clone(original, null, null);
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object =>
@@ -135,10 +134,7 @@ namespace UnityEngine
         public static void print(object message) => Debug.Log(message);
     }
 
-    public class ScriptableObject : Object
-    {
-        public static T CreateInstance<T>() where T : ScriptableObject => EngineHost.Asset<T>(null);
-    }
+    public class ScriptableObject : Object { }
 
     public class Transform : Component, IEnumerable
     {

@@ -52,7 +52,7 @@ namespace UnityEngine
 
     public static class Physics2D
     {
-        public const int IgnoreRaycastLayer = 2;
+        const int IgnoreRaycastLayer = 2;
         internal static List<(Collider2D, Collider2D)> contacts = new List<(Collider2D, Collider2D)>();
 
         static List<Collider2D> Colliders() => EngineHost.Live()

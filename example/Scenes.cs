@@ -193,12 +193,9 @@ public static class Scenes
         });
         var equipment = new List<WeaponSpellList> { Loadout("Sword", "SSS", "Ricochet"), Loadout("Broadsword", "SSSR"),
             Loadout("Arching", "ChaosPulse"), Loadout("Bow", "BluntArrow", "Turret"), Loadout("Boomerang", "Forking") };
+        // The same equipment for each character, so that the select's indices fit either one.
         a.characters = Asset<TitleScreenCharacters>(t => t.characterInfos = new[] { "Kifafuq", "Rook" }
-            .Select((name, i) => Asset<CharacterInfo>(c =>
-            {
-                c.characterName = name; c.sprite = Art(name.ToLower());
-                c.equipment = i == 0 ? equipment : Enumerable.Reverse(equipment).ToList();
-            })).ToList());
+            .Select(name => Asset<CharacterInfo>(c => { c.characterName = name; c.sprite = Art(name.ToLower()); c.equipment = equipment; })).ToList());
 
         // Enemies: a body, and a hitbox (the first child) that hurts the player.
         a.enemyArrow = Projectile<WeaponProjArrow>("EnemyArrow", s => s.type = "Arrow",

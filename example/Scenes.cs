@@ -173,7 +173,7 @@ public static class Scenes
             s.projectile = pulse;
             s.lookPoints = new[] { V(0, 1), V(1, 0), V(0, -1), V(-1, 0) }.Select(p => Obj("LookPoint", s.gameObject, p.x, p.y)).ToArray();
         });
-        GameObject fork = Projectile<SpellForking>("ForkingBolt", Spell("Boomerang", 0), p => { p.projectileSpeed = 7; p.despawnTime = 1.5f; p.isMainBolt = false; });
+        GameObject fork = Projectile<SpellForking>("ForkingBolt", Spell("Boomerang", 10), p => { p.projectileSpeed = 7; p.despawnTime = 1.5f; p.isMainBolt = false; });
         fork.GetComponent<SpellForking>().childBolt = fork;
         a.spells["Forking"] = Projectile<SpellForking>("Forking", Spell("Boomerang", 10), p => { p.projectileSpeed = 7; p.despawnTime = 1.5f; p.childBolt = fork; });
         a.spells["Ricochet"] = Projectile<SpellRicochet>("Ricochet", Spell("Sword", 10), p => { p.projectileSpeed = 7; p.despawnTime = 2; });

@@ -79,8 +79,8 @@ public static class Game
                 string path = Path(g.transform);
                 counts[path] = counts.TryGetValue(path, out int n) ? n + 1 : 1;
                 if (counts[path] > 1) path += "#" + counts[path];
-                string value = g is Text t ? t.text.Replace("\n", "\\n") : Name((g as Image).sprite) +
-                    ((g as Image).fillAmount < 1 ? $" fill {(g as Image).fillAmount:0.##}" : "");
+                string value = g is Image i ? Name(i.sprite) + (i.fillAmount < 1 ? $" fill {i.fillAmount:0.##}" : "")
+                    : ((Text)g).text.Replace("\n", "\\n");
                 if (g.canvasRenderer.GetAlpha() < 1) value += $" alpha {g.canvasRenderer.GetAlpha():0.##}";
                 if (!shown.TryGetValue(path, out string before) || before != value) status += $"\n  {path}: {value}";
                 shown[path] = value;

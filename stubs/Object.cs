@@ -76,22 +76,15 @@ namespace UnityEngine
         public static GameObject Find(string name)
         {
             string[] path = name.Split('/', 2);
-            foreach (GameObject root in EngineHost.roots.ToList())
+            foreach (Transform t in EngineHost.Live().Where(t => t.name == path[0]))
             {
-                Transform found = path[0] == root.name ? (path.Length > 1 ? root.transform.Find(path[1]) : root.transform) : null;
+                Transform found = path.Length > 1 ? t.Find(path[1]) : t;
                 if (found != null && found.gameObject.activeInHierarchy) return found.gameObject;
-                if (path.Length == 1)
-                {
-                    Transform inner = root.transform.GetComponentsInChildren<Transform>().FirstOrDefault(t => t.name == name);
-                    if (inner != null) return inner.gameObject;
-                }
             }
             return null;
         }
 
-        public static GameObject FindWithTag(string tag) => EngineHost.roots.ToList()
-            .SelectMany(r => r.transform.GetComponentsInChildren<Transform>())
-            .Select(t => t.gameObject).FirstOrDefault(g => g.tag == tag);
+        public static GameObject FindWithTag(string tag) => EngineHost.Live().Select(t => t.gameObject).FirstOrDefault(g => g.tag == tag);
     }
 
     public class Component : Object

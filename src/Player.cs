@@ -82,8 +82,9 @@ public class player : MonoBehaviour
         // The loadout chosen on the character select, when the game was started from there.
         GameObject holder = GameObject.Find("CharacterInfoHolder");
         if (holder != null) {
-            weaponList = (GameObject[])holder.GetComponent<CharacterInfoHolder>().weaponList.Clone();
-            spellList = (GameObject[])holder.GetComponent<CharacterInfoHolder>().spellList.Clone();
+            CharacterInfoHolder loadout = holder.GetComponent<CharacterInfoHolder>();
+            weaponList = (GameObject[])loadout.weaponList.Clone();
+            spellList = (GameObject[])loadout.spellList.Clone();
         }
 
         // Slot 0 must be filled in the inspector; other code reads weaponList[0] without a null

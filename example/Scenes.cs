@@ -47,8 +47,7 @@ public static class Scenes
         t.weights = entries.Select(e => e.weight).ToArray();
     });
 
-    // GetDrop rolls from 1, so the first entry weighs one more to be drawn as often as the others.
-    static DropTable Table(IEnumerable<GameObject> entities) => Table(entities.Select((e, i) => (e, i == 0 ? 2f : 1f)).ToArray());
+    static DropTable Table(IEnumerable<GameObject> entities) => Table(entities.Select(e => (e, 1f)).ToArray());
 
     static Dialogue Talk(params string[] lines) => Asset<Dialogue>(d => d.lines = lines.ToList());
 

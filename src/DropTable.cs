@@ -74,10 +74,9 @@ public class DropTable : ScriptableObject
             maxWeight += weight;
         }
 
-        // Rolls between 1 and the weight total, then subtracts each weight in dictionary order
-        // until reaching 0 or less. For weights 3 and 2, a roll of 4 lands on the second entry. If
-        // the total is below 1, the range is inverted.
-        float selectedValue = Random.Range(1.0f, maxWeight);
+        // Rolls between 0 and the weight total, then subtracts each weight in dictionary order
+        // until reaching 0 or less. For weights 3 and 2, a roll of 4 lands on the second entry.
+        float selectedValue = Random.Range(0f, maxWeight);
         foreach (GameObject item in drops.Keys) {
             selectedValue -= drops[item];
             if (selectedValue <= 0) {

@@ -60,10 +60,11 @@ public class ItemTests
         Play.ToGame(1);
         var w = Play.Assets.weapons;
         DropTable t = Table((w["Bow"], 3), (w["Arching"], 1), (w["Boomerang"], 4));
-        var n = Enumerable.Range(0, 700).Select(_ => t.GetDrop().name).GroupBy(s => s).ToDictionary(g => g.Key, g => g.Count());
-        Assert.InRange(n["Bow"], 160, 240);
+        var n = Enumerable.Range(0, 800).Select(_ => t.GetDrop().name).GroupBy(s => s).ToDictionary(g => g.Key, g => g.Count());
+        Assert.InRange(n["Bow"], 255, 345);
         Assert.InRange(n["Arching"], 65, 135);
         Assert.InRange(n["Boomerang"], 350, 450);
+        Assert.Equal(w["Bow"], Table((w["Bow"], 0.5f)).GetDrop());
     }
 
     [Fact]

@@ -360,7 +360,7 @@ public static class Scenes
         Add<UIVersionString>(Label(title, "VersionText").gameObject, v => v.version = a.version);
         GameObject changelog = Obj("ChangelogPanel", title, active: false);
         GameObject credits = Obj("CreditsPanel", title, active: false);
-        Add<LoadTextFromAsset>(Label(credits, "CreditsText").gameObject, l => l.textAsset = new TextAsset("Made by Northgate Studio"));
+        Add<LoadTextFromAsset>(Label(credits, "CreditsText").gameObject, l => l.textAsset = new TextAsset("Made by the game's developers"));
         UIShowChangelog panels = Add<UIShowChangelog>(title, u =>
         {
             u.changelogPanel = changelog; u.creditsPanel = credits; u.scrollBar = Obj("ScrollBar", changelog);

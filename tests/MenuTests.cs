@@ -35,7 +35,7 @@ public class MenuTests
         Assert.Null(Play.Find("ChangelogPanel"));
         Clicks("Changelog", "Credits");
         Assert.Null(Play.Find("ChangelogPanel"));
-        Assert.Equal("Made by Northgate Studio", Play.Find("CreditsText").GetComponent<Text>().text);
+        Assert.Equal("Made by the game's developers", Play.Find("CreditsText").GetComponent<Text>().text);
         Game.Click("Credits");
         Assert.Null(Play.Find("CreditsPanel"));
     }
@@ -101,7 +101,9 @@ public class MenuTests
     {
         Select();
         Clicks("NextCharacter", "NextWep1", "NextWep1", "NextWep1", "SpellEnableButton", "NextSpell1", "SecondWepButton", "PrevWep2", "Start");
-        Assert.True(File.Exists(Path.Combine(Play.Home, "Documents/Northgate Studio/SiegeOfKaerwood/preferences.es3")));
+        string prefs = Play.Assets.version.GetSaveLocation("preferences");
+        Assert.StartsWith(Path.Combine(Play.Home, "Documents") + "/", prefs);
+        Assert.True(File.Exists(prefs));
         CharacterSelectScreen css = Select(keepHome: true);
         Assert.Equal(new[] { 1, 3, 1, 4, 0 }, Indices(css));
         Assert.True(css.secondWepEnabled && css.spellEnabled);

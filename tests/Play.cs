@@ -20,7 +20,6 @@ public static class Play
         if (!keepHome || Home == null)
         {
             Home = Directory.CreateTempSubdirectory("game").FullName;
-            Directory.CreateDirectory(System.IO.Path.Combine(Home, "Documents"));
             Environment.SetEnvironmentVariable("HOME", Home);
         }
         Logs.Clear();

@@ -82,7 +82,7 @@ public class WorldTests
         Assert.Equal(1, bg.GetAlpha());
         Assert.Null(Play.Find("Canvas/DialogueBox"));
         Game.Step(1);
-        Assert.Equal("Determined to reach the Kaerwood, \nKifafuq ventures forth into the Pine Woods.|no head", Line());
+        Assert.Equal(Play.Assets.npcData.lines["kiffieVictory1"] + "|no head", Line());
         Game.Step(1, "Interact");
         Game.Step(1, "Interact");
         Assert.Equal(2, SceneManager.GetActiveScene().buildIndex);

@@ -425,9 +425,12 @@ public class player : MonoBehaviour
             }
             else if (item.CompareTag("Spell")) {
                 // A spell is only stored when its weaponRequired equals the current weapon's type;
-                // otherwise it is left unapplied.
+                // otherwise it stays where it lies and costs nothing.
                 if (item.GetComponent<EquipmentProperties>().stats.weaponRequired == weapon.GetComponent<EquipmentProperties>().stats.type) { //if they match.
                     spellList[weaponIndex] = item;
+                }
+                else {
+                    return;
                 }
             }
             else if (item.tag == "Mana") {

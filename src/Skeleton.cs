@@ -132,7 +132,7 @@ public class Skeleton : Enemy
                         // going left on a "Room" hit.
                         RaycastHit2D rightDir = CastRay(new Vector2(1, 0));
                         RaycastHit2D rightDownDir = CastRay(new Vector2(0.6f, 0.3f));
-                        RaycastHit2D rightUpDir = CastRay(new Vector2(-0.6f, 0.3f));
+                        RaycastHit2D rightUpDir = CastRay(new Vector2(0.6f, -0.3f));
                         if (rightDir.collider != null || rightDownDir.collider != null || rightUpDir.collider != null)
                         {
                             List<Collider2D> checks = new List<Collider2D>();

@@ -85,6 +85,7 @@ public class SpellChaosPulse : EquipmentProperties
 
         // Example: speed 5 gives about 3.54 on each axis.
         rb.velocity = newVelocity.normalized * projectileSpeed;
+        hitboxProperties.knockbackDirection = newVelocity.normalized;
     }
 
     private void UpdateSpriteRotation()

@@ -36,8 +36,14 @@ public class WeaponArching : EquipmentProperties
 
     public override void WhileStartup()
     {
-        // Advances on the first startup call, so startup lasts one update here.
-        stats.phase += 1;
+        timeElapsed += Time.deltaTime;
+
+        // Startup lasts startupTime seconds, then the timer resets for the swing.
+        if (timeElapsed > stats.startupTime)
+        {
+            stats.phase += 1;
+            timeElapsed = 0;
+        }
     }
 
     public override void WhileUsed()

@@ -73,6 +73,14 @@ public class EnemyTests
         Assert.Equal(new Vector2(0, 2), Velocity(up));
         Game.Step(6);
         Assert.Equal(new Vector2(2, 0), Velocity(up));
+        // Moving up with a wall ahead and up-left, and none to the right: it steps right.
+        Play.Player.transform.position = new Vector3(-6, 4);
+        GameObject wall = new GameObject("Wall") { tag = "Room" };
+        wall.transform.position = new Vector3(-6.35f, 1.6f);
+        wall.AddComponent<BoxCollider2D>().size = new Vector2(1.3f, 0.4f);
+        Enemy side = Spawn("Skeleton", -6, 1);
+        Game.Step(2);
+        Assert.Equal(new Vector2(2, 0), Velocity(side));
     }
 
     [Fact]

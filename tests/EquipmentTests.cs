@@ -42,9 +42,8 @@ public class EquipmentTests
         var seen = new List<(int, float)>();
         int frames = 0;
         for (; arch && frames < 60; frames++, Game.Step(1)) seen.Add((arch.stats.phase, arch.transform.rotation.eulerAngles.z));
-        Assert.Equal(new[] { 0, 1, 2 }, seen.Select(s => s.Item1).Distinct());
+        Assert.Equal(new[] { (0, 6), (1, 17), (2, 6) }, seen.GroupBy(s => s.Item1).Select(g => (g.Key, g.Count())));
         Assert.Equal(new[] { 45f, 15, 345, 315 }, seen.Select(s => s.Item2).Distinct());
-        Assert.InRange(frames, 20, 25);
     }
 
     [Fact]
@@ -148,6 +147,7 @@ public class EquipmentTests
     public void Job23_ChaosPulseSendsOnePulseToEachLookPointAlongTheDiagonals()
     {
         player p = Arm("Arching", "ChaosPulse");
+        Enemy slime = Target(2, 2);
         Assert.Null(Use(p, "Cast Spell", Up));
         Assert.Equal(10, p.mana);
         Game.Step(1);
@@ -157,6 +157,8 @@ public class EquipmentTests
         rb.velocity = new Vector2(rb.velocity.x * 3, rb.velocity.y);
         Game.Step(1);
         Assert.Equal(new[] { "(-4.24, -4.24)", "(-4.24, 4.24)", "(4.24, -4.24)", "(4.24, 4.24)" }, pulses.Select(V).OrderBy(v => v));
+        for (int i = 0; slime.stats.hp == 4 && i < 30; i++) Game.Step(1);
+        Assert.Equal("(1.41, 1.41)", V(slime));
     }
 
     [Fact]

@@ -49,9 +49,11 @@ public class ItemTests
         p.transform.position = new Vector3(4, -2);
         Game.Step(2);
         Assert.Null(p.spellList[0]);
-        Drop(Play.Assets.spells["SSSR"], 4, -2).requiresInteraction = true;
+        PickUp other = Drop(Play.Assets.spells["SSSR"], 4, -2);
+        (other.requiresInteraction, other.price, p.coins) = (true, 23, 30);
         Game.Step(1, "Interact");
         Assert.Equal(new[] { Play.Assets.spells["Ricochet"], null }, p.spellList);
+        Assert.True(other && p.coins == 30);
     }
 
     [Fact]

@@ -163,6 +163,7 @@ public static class Scenes
         Action<EquipmentStats> Spell(string weapon, int manaCost, int damage = 2, float knockback = 3) =>
             s => { s.weaponRequired = weapon; s.manaCost = manaCost; s.damage = damage; s.knockback = knockback; };
         a.spells["BluntArrow"] = Projectile<SpellBluntArrow>("BluntArrow", Spell("Bow", 10, 3, 5), p => { p.projectileSpeed = 8; p.despawnTime = 1.5f; });
+        Box(a.spells["BluntArrow"], 0.4f, 0.4f); // solid, shorter than its trigger: a wall arms it, then stops it
         a.spells["Turret"] = Equip<SpellTurret>("Turret", "Spell", Spell("Bow", 15, 1), t => { t.turnDelay = 0.5f; t.duration = 2; });
         GameObject pulse = Projectile<SpellChaosPulse>("ChaosPulseBolt", Spell("Arching", 0, 1, 2), p => { p.projectileSpeed = 6; p.despawnTime = 1; });
         Obj("Sprite", pulse);
@@ -235,7 +236,7 @@ public static class Scenes
             g.wellStarterRooms = Table(Room("WellStart", "E", fill: r => Door(r, "WellExit", 0, 0, 1, 1, "ToDestination", V(0, 0),
                 t => { t.requiresInteraction = true; t.alwaysActive = true; t.open = true; })));
             g.wellRooms = Table(turns.Select(s => Room("WellBranch" + s, s, Table(a.enemies["Slime"]), 1)));
-            g.wellEndRooms = Table(Room("WellEnd", "", fill: r => MakePickUp(r, "Coin", 0, 0, a.coin, a.coinValue)));
+            g.wellEndRooms = Table(Room("WellEnd", "NESW", fill: r => MakePickUp(r, "Coin", 0, 0, a.coin, a.coinValue)));
             g.shops = Table(Room("Shop", "NESW", fill: Shop));
             g.bossRooms = Table("NESW".Select(side => Room("BossRoom" + side, side.ToString(), Table(a.enemies["SlimeBoss"]), 1,
                 r => Door(r, "VictoryExit", 0, -2, 1, 1, "ToDestination", V(1600, 996)))));

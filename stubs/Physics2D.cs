@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine: plain 2D physics. Bodies move by their velocity, colliders are boxes,
-// overlaps send trigger and collision messages, rays hit boxes; nothing blocks.
+// a solid collider without a body stops a body's solid colliders (per axis, so they slide), overlaps
+// send trigger and collision messages, rays hit boxes.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -58,24 +59,41 @@ namespace UnityEngine
         static List<Collider2D> Colliders() => EngineHost.Live()
             .SelectMany(t => t.gameObject.components.OfType<Collider2D>()).Where(c => c.enabled).ToList();
 
-        /// <summary>One physics step: bodies move, then each touching pair gets its messages.</summary>
+        static bool Overlap((Vector2 min, Vector2 max) a, (Vector2 min, Vector2 max) b) =>
+            a.min.x < b.max.x && b.min.x < a.max.x && a.min.y < b.max.y && b.min.y < a.max.y;
+
+        /// <summary>One physics step: bodies move, then each touching pair gets its messages. A move
+        /// on an axis that would put a body's solid collider into a static solid one is not made, and
+        /// that pair touches; colliders that already overlapped don't block each other.</summary>
         internal static void Step(float dt)
         {
-            foreach (Rigidbody2D rb in EngineHost.Live().Select(t => t.GetComponent<Rigidbody2D>()).Where(rb => rb != null).ToList())
-                rb.transform.position += (Vector3)(rb.velocity * dt);
-
             List<Collider2D> all = Colliders();
-            var bounds = all.ToDictionary(c => c, c => c.Bounds());
             var bodies = all.ToDictionary(c => c, c => c.attachedRigidbody);
+            var walls = all.Where(c => !c.isTrigger && bodies[c] == null).ToDictionary(c => c, c => c.Bounds());
+            var blocked = new List<(Collider2D, Collider2D)>();
+            foreach (Rigidbody2D rb in EngineHost.Live().Select(t => t.GetComponent<Rigidbody2D>()).Where(rb => rb != null).ToList())
+            {
+                List<Collider2D> solids = all.Where(c => !c.isTrigger && bodies[c] == rb).ToList();
+                var free = walls.Where(w => !solids.Any(s => Overlap(s.Bounds(), w.Value))).ToList();
+                foreach (Vector2 move in new[] { new Vector2(rb.velocity.x * dt, 0), new Vector2(0, rb.velocity.y * dt) })
+                {
+                    Vector3 from = rb.transform.position;
+                    rb.transform.position += (Vector3)move;
+                    var hits = solids.SelectMany(s => free.Where(w => Overlap(s.Bounds(), w.Value)).Select(w => (s, w.Key))).ToList();
+                    if (hits.Count == 0) continue;
+                    rb.transform.position = from;
+                    blocked.AddRange(hits);
+                }
+            }
+
+            var bounds = all.ToDictionary(c => c, c => c.Bounds());
             var now = new List<(Collider2D, Collider2D)>();
             var touching = new HashSet<(Collider2D, Collider2D)>();
             foreach (Collider2D a in all.Where(c => bodies[c] != null))
                 foreach (Collider2D b in all)
                 {
                     if (a == b || bodies[a] == bodies[b] || touching.Contains((b, a))) continue;
-                    var (aMin, aMax) = bounds[a];
-                    var (bMin, bMax) = bounds[b];
-                    if (aMin.x < bMax.x && bMin.x < aMax.x && aMin.y < bMax.y && bMin.y < aMax.y)
+                    if (Overlap(bounds[a], bounds[b]) || blocked.Contains((a, b)))
                     {
                         now.Add((a, b));
                         touching.Add((a, b));

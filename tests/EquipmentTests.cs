@@ -66,8 +66,10 @@ public class EquipmentTests
     {
         player p = Arm("Bow");
         Assert.InRange(Shot(p, Right, -6, 1).x, 4.5f, 5.8f);     // range 10
-        Assert.InRange(Shot(p, Left, 0, 0).x, -7f, -6.2f);     // 0.4 s after touching the NPC
-        Assert.InRange(Shot(p, Right, 5, 3).x, 8.2f, 8.7f);      // leaves the room
+        // Stopped by the NPC and by the wall, each ends 0.4 s after touching it.
+        Assert.Equal((-1.96f, 25), Shot(p, Left, 0, 0));
+        Assert.Equal((6.96f, 25), Shot(p, Right, 5, 3));
+        Assert.InRange(Shot(p, Right, 7.3f, 3).x, 8.2f, 8.7f);      // shot from the wall, leaves the room
         Enemy slime = Target(4, 0);
         slime.invulTime = 1;
         Assert.InRange(Shot(p, Right, 0, 0).x, 3f, 3.6f);
@@ -106,30 +108,24 @@ public class EquipmentTests
     }
 
     [Fact]
-    public void Job22_BluntArrowArmsItsHitboxOnAnNpcAndEnds04sLater()
+    public void Job22_BluntArrowArmsItsHitboxOnAnNpcOrAWallStopsAndEnds04sLater()
     {
         player p = Arm("Bow", "BluntArrow");
-        GameObject arrow = Use(p, "Cast Spell", Left);
-        Assert.Equal(10, p.mana);
-        GameObject hitbox = arrow.transform.Find("Hitbox").gameObject;
-        Game.Step(1);
-        Assert.Equal("(-8.0, 0.0)", V(arrow));
-        int flying = 0, armed = 0;
-        for (; arrow && !hitbox.activeSelf; flying++) Game.Step(1);
-        for (; arrow; armed++) Game.Step(1);
-        Assert.InRange(flying, 5, 8);
-        Assert.InRange(armed, 19, 21);
-    }
-
-    [Fact]
-    public void Job22_BluntArrowArmsOnAWall()
-    {
-        player p = Arm("Bow", "BluntArrow");
-        GameObject arrow = Use(p, "Cast Spell", Up);
-        GameObject hitbox = arrow.transform.Find("Hitbox").gameObject;
-        bool armed = false;
-        for (int i = 0; arrow && i < 80; i++, Game.Step(1)) armed |= hitbox.activeSelf;
-        Assert.True(armed);
+        foreach (var (facing, x, velocity, stop) in new[] { (Left, 0, "(-8.0, 0.0)", new Vector3(-2.28f, 0)), (Up, -4, "(0.0, 8.0)", new Vector3(-4, 4.2f)) })
+        {
+            p.mana = 20;
+            GameObject arrow = Use(p, "Cast Spell", facing, x);
+            Assert.Equal(10, p.mana);
+            GameObject hitbox = arrow.transform.Find("Hitbox").gameObject;
+            Game.Step(1);
+            Assert.Equal(velocity, V(arrow));
+            while (arrow && !hitbox.activeSelf) Game.Step(1);
+            int armed = 0;
+            Vector3 at = arrow.transform.position;
+            for (; arrow; armed++) { at = arrow.transform.position; Game.Step(1); }
+            Assert.True((at - stop).magnitude < 0.01f, at.ToString());
+            Assert.InRange(armed, 19, 21);
+        }
     }
 
     [Fact]
@@ -281,14 +277,15 @@ public class EquipmentTests
         return Last((button == "Attack" ? p.weapon : p.spell).name + "(Clone)");
     }
 
-    /// <summary>Where an arrow shot from (x, y) was last seen.</summary>
-    static Vector3 Shot(player p, string facing, float x, float y)
+    /// <summary>Where an arrow shot from (x, y) was last seen, and for how many frames it was.</summary>
+    static (float x, int frames) Shot(player p, string facing, float x, float y)
     {
         Use(p, "Attack", facing, x, y);
         GameObject arrow = Last("Arrow(Clone)");
         Vector3 last = arrow.transform.position;
-        for (int i = 0; arrow && i < 100; i++, Game.Step(1)) last = arrow.transform.position;
-        return last;
+        int i = 0;
+        for (; arrow && i < 100; i++, Game.Step(1)) last = arrow.transform.position;
+        return ((float)System.Math.Round(last.x, 2), i);
     }
 
     /// <summary>A spell cast from (x, y), once its velocity has turned.</summary>

@@ -139,11 +139,17 @@ public class LevelAndPlayerTests
         Assert.All(enemies.Cast<Transform>(), e => Assert.False(e.gameObject.activeSelf));
         Assert.False(exit.GetComponent<BoxCollider2D>().enabled);
         Assert.Equal("wexit closed", exit.GetComponent<SpriteRenderer>().sprite.name);
+        p.transform.position = room.position + new Vector3(-4, 0);
+        Game.Step(60, "Horizontal=-1");
+        Assert.Equal(room.gameObject, p.GetRoom()); // the wall beside the closed exit stops it
+        Assert.InRange(p.transform.position.x, 8.8f, 9.1f);
         foreach (Transform e in enemies) UnityEngine.Object.Destroy(e.gameObject);
         Game.Step(2);
         Assert.True(room.GetComponent<Room>().cleared);
         Assert.True(exit.GetComponent<BoxCollider2D>().enabled);
         Assert.Equal("wexit open", exit.GetComponent<SpriteRenderer>().sprite.name);
+        Game.Step(10, "Horizontal=-1");
+        Assert.Equal(Rooms()[0].gameObject, p.GetRoom());
     }
 
     [Fact]

@@ -11,7 +11,8 @@ public static class Game
 {
     static readonly Dictionary<string, string> shown = new Dictionary<string, string>();
 
-    /// <summary>Starts the program: makes the user's Documents folder, as a desktop has one, seeds Random and loads scene 0.</summary>
+    /// <summary>Starts the program: makes the user's Documents folder, as a desktop has one, seeds Random
+    /// and loads scene 0.</summary>
     public static void Start(int seed)
     {
         EngineHost.Reset();

@@ -343,7 +343,7 @@ public static class Scenes
             Add<SpriteRenderer>(spawner);
             Add<TreasureSpawner>(spawner, t => { t.drops = Table(assets.weapons.Values.Concat(assets.spells.Values)); t.pickUpPrefab = assets.pickUp; });
         }
-        Npc(room, "ShopNpc", 0, 3, assets.shopDialogue);
+        Npc(room, "ShopNpc", -5, 3, assets.shopDialogue);
     }
 
     // ---------------------------------------------------------------- scene 0: the splash

@@ -9,12 +9,12 @@ public class LevelGenerator : MonoBehaviour
 {
     public GeneratorSettings settings;
     /// <summary>
-    /// Grid indexes are nodeXPos/nodeYPos plus one step, so only cells next to the centre (5,5) are
-    /// ever checked.
+    /// The main line's rooms by grid cell, the starter in the centre; Start sizes it to fit the whole
+    /// line. nodeXPos/nodeYPos is the cell of the last room of the chain being built.
     /// </summary>
-    GameObject[,] nodeMap = new GameObject[11, 11];
-    int nodeXPos = 5;
-    int nodeYPos = 5;
+    GameObject[,] nodeMap;
+    int nodeXPos;
+    int nodeYPos;
     Vector3 currentPos = Vector3.zero;
     Vector3 currentWellPos = Vector3.zero;
     int wellsGenerated = 0;
@@ -37,6 +37,8 @@ public class LevelGenerator : MonoBehaviour
             component.SetActive(true);
         }
 
+        nodeXPos = nodeYPos = settings.roomGenCount + 2;
+        nodeMap = new GameObject[2 * nodeXPos + 1, 2 * nodeYPos + 1];
         GameObject starterRoom = settings.starterRooms.GetDrop();
         GameObject firstRoom = Instantiate(starterRoom, currentPos, Quaternion.identity);
         firstRoom.transform.parent = roomFolder;
@@ -65,8 +67,7 @@ public class LevelGenerator : MonoBehaviour
 
     GameObject GenerateRoom(DropTable rooms, ref GameObject[,] nodeMap, GameObject startingRoom, ref Vector3 currentPos, ref List<string> nextSide)
     {
-        // Gives up after more than 50 draws that share no side. Draws blocked by an occupied cell
-        // do not stop the loop.
+        // Gives up after more than 50 draws that share no side or are blocked by a taken cell.
         int stuckCount = 0;
         // Vector3.zero doubles as "not started", so a chain that sits at the origin restarts from
         // startingRoom.
@@ -85,7 +86,7 @@ public class LevelGenerator : MonoBehaviour
 
                 //Where the room spawns
                 Vector3 roomPos = SideToVector(InvertSides(addInfo)[0]) + currentPos;
-                (int x, int y) = SideToCoords(ReturnFirstCommonItem(roomSides, nextSide));
+                (int x, int y) = SideToCoords(InvertSides(addInfo)[0]);
 
                 //Make node if room is valid
                 if (!nodeMap[nodeXPos + x, nodeYPos + y])
@@ -93,6 +94,9 @@ public class LevelGenerator : MonoBehaviour
                     GameObject newRoom = Instantiate(room, roomPos, Quaternion.identity);
                     newRoom.transform.parent = roomFolder;
                     currentPos = newRoom.transform.position;
+                    nodeXPos += x;
+                    nodeYPos += y;
+                    nodeMap[nodeXPos, nodeYPos] = newRoom;
                     List<string> nextSides = newRoom.GetComponent<Room>().GetSides();
                     nextSides.Remove(ReturnFirstCommonItem(roomSides, nextSide));
                     nextSide = InvertSides(nextSides);
@@ -117,18 +121,13 @@ public class LevelGenerator : MonoBehaviour
 
                     return newRoom;
                 }
-
-                stuckCount++;
             }
-            else
+            if (stuckCount > 50)
             {
-                if (stuckCount > 50)
-                {
-                    break;
-                }
-
-                stuckCount++;
+                break;
             }
+
+            stuckCount++;
         }
         return null;
     }
@@ -180,19 +179,27 @@ public class LevelGenerator : MonoBehaviour
         wellNextSide = InvertSides(firstRoom.GetComponent<Room>().GetSides());
 
         //generate level
-        GameObject[,] wellNodeMap = new GameObject[11, 11];
+        int wellRoomCount = Random.Range(settings.wellRoomCountMin, settings.wellRoomCountMax + 1);
+        // The branch has its own map with its starter in the centre; the main line's cell is put
+        // back after it.
+        (int mainXPos, int mainYPos) = (nodeXPos, nodeYPos);
+        nodeXPos = nodeYPos = wellRoomCount;
+        GameObject[,] wellNodeMap = new GameObject[2 * wellRoomCount + 1, 2 * wellRoomCount + 1];
+        wellNodeMap[nodeXPos, nodeYPos] = firstRoom;
 
         GameObject lastRoom = firstRoom;
-        // The count is drawn again on every loop check, so the number of rooms does not follow a
-        // single draw.
-        for (int i = 0; i < Random.Range(settings.wellRoomCountMin, settings.wellRoomCountMax + 1); i++)
+        for (int i = 0; i < wellRoomCount; i++)
         {
             lastRoom = GenerateRoom(settings.wellRooms, ref wellNodeMap, firstRoom, ref currentWellPos, ref wellNextSide);
         }
+        (nodeXPos, nodeYPos) = (mainXPos, mainYPos);
 
-        // The end room sits one grid step beyond the last room on the first open side. A null
-        // lastRoom throws here.
-        Instantiate(settings.wellEndRooms.GetDrop(), lastRoom.transform.position + ((Vector3)SideToVector(InvertSides(wellNextSide)[0])), Quaternion.identity);
+        // The end room sits one grid step beyond the last room on the first open side. A branch
+        // that is shut in leaves lastRoom null and gets none.
+        if (lastRoom)
+        {
+            Instantiate(settings.wellEndRooms.GetDrop(), lastRoom.transform.position + ((Vector3)SideToVector(InvertSides(wellNextSide)[0])), Quaternion.identity);
+        }
     }
 
     //returns true if the lists share an item

@@ -10,9 +10,10 @@ public class LevelAndPlayerTests
     [Fact]
     public void Job09_LevelGeneratorBuildsAChainOfTouchingRoomsWithWells()
     {
-        for (int seed = 1; seed <= 3; seed++)
+        for (int seed = 1; seed <= 20; seed++)
         {
             Play.ToGame(seed);
+            Assert.DoesNotContain(Play.Logs, l => l.Contains("Exception"));
             Assert.True(GameObject.Find("Player").activeSelf);
             var main = MainLine();
             Assert.Equal(7, main.Count);
@@ -58,6 +59,30 @@ public class LevelAndPlayerTests
                 Assert.All(wellRooms.Take(expected), r => Assert.True(r.Find("Well").gameObject.activeSelf));
             }
         Assert.True(capped);
+    }
+
+    [Fact]
+    public void Job09_RoomsThatTurnEveryWayNeverShareACellAndAShutInLineEnds()
+    {
+        bool shutIn = false;
+        for (int seed = 1; seed <= 30; seed++)
+        {
+            Play.ToMenus(seed);
+            var s = Play.Assets.settings;
+            // The well rooms mirrored east to west, so that the table also has N+E and S+W rooms; the
+            // one well branch is drawn from it too.
+            foreach (Room r in s.rooms.entities.Select(e => e.GetComponent<Room>()).Where(r => r.hasWell))
+                (r.hasEastEntrance, r.hasWestEntrance) = (r.hasWestEntrance, r.hasEastEntrance);
+            (s.roomGenCount, s.wellRooms, s.maxWells, s.wellRoomCountMin, s.wellRoomCountMax) = (8, s.rooms, 1, 4, 6);
+            Game.Click("Play");
+            Game.Click("Start");
+            Game.Step(2);
+            var at = Rooms().Select(r => r.position).ToList();
+            Assert.Equal(at.Count, at.Distinct().Count());
+            Assert.DoesNotContain(Play.Logs, l => l.Contains("Exception"));
+            shutIn |= !Rooms().Any(r => r.name == "Shop(Clone)");
+        }
+        Assert.True(shutIn);
     }
 
     [Fact]

@@ -22,8 +22,8 @@ public class levelManager : MonoBehaviour
     string[] sides = new string[] { "north", "east", "south", "west" };
     public GeneratorSettings settings;
     /// <summary>
-    /// Holds the cell each placed room exits into, which is the cell the next room would take. It
-    /// does not hold the cell of the room itself.
+    /// Holds the cell of each starter and the cell each placed room exits into, which is the cell
+    /// the next room takes, so every placed room's cell is in it.
     /// </summary>
     List<Vector3> locationList = new List<Vector3>();
     public GameObject[] objectsToEnable;
@@ -57,6 +57,10 @@ public class levelManager : MonoBehaviour
         exitSide = starterRoomInfo.exit;
 
         // Moves the cursor past the starter room so the first generated room does not overlap it.
+        // The starter's cell and its exit cell are taken, so the chain cannot come back onto the
+        // starter or the first room.
+        locationList.Add(starterRoomInstance.transform.position);
+        locationList.Add(GetNewPos(exitSide, currentPos));
         AddPosToCurrentPos(exitSide);
 
         // Rooms are added one at a time and each one continues from the exit of the last. A failed
@@ -397,8 +401,6 @@ public class levelManager : MonoBehaviour
         int wellFail = 0;
         string exitWellSide;
 
-        // The branch starter room is not added to locationList. Only the cells that branch rooms
-        // exit into are recorded.
         GameObject firstWellRoomObj = Instantiate(settings.wellStarterRooms.GetDrop(), wellBranchLocation, Quaternion.identity);
         firstWellRoomObj.transform.parent = roomFolder;
 
@@ -410,6 +412,11 @@ public class levelManager : MonoBehaviour
         entranceWell.destination = firstWell.gameObject.transform.position;
 
         exitWellSide = firstWellRoomObj.GetComponent<roomInfo>().exit;
+        // As for the main chain: the branch starter's cell and its exit cell are taken, and the
+        // first branch room goes on the exit cell.
+        locationList.Add(wellBranchLocation);
+        locationList.Add(GetNewPos(exitWellSide, currentWellPos));
+        AddPosToCurrentPos(exitWellSide, "well");
 
         while (exitRoomsSpawned < exitRoomsToSpawn)
         {
@@ -477,11 +484,12 @@ public class levelManager : MonoBehaviour
 
     /// <summary>
     /// Returns the cell next to currentPosArg on the given side, one grid step away. An unknown
-    /// side returns Vector3.zero.
+    /// side, such as a boss room's empty exit, returns Vector3.forward, off the grid, so that it is
+    /// never taken.
     /// </summary>
     Vector3 GetNewPos(string enteredFrom, Vector2 currentPosArg)
     {
-        Vector3 newPos = Vector3.zero;
+        Vector3 newPos = Vector3.forward;
         switch (enteredFrom)
         {
             case ("west"):

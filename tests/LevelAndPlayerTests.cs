@@ -111,20 +111,30 @@ public class LevelAndPlayerTests
     public void Job10_LevelManagerNeverExitsIntoAReservedCellAndSkipsWhenStuck()
     {
         var all = Sides.SelectMany(a => Sides.Where(b => b != a).Select(b => R(a + b, a, b))).ToArray();
-        for (int seed = 1; seed <= 6; seed++)
+        Well(all[10]);
+        int branches = 0;
+        for (int seed = 1; seed <= 16; seed++)
         {
             Play.ToGame(seed);
             RunManager(10, T(all));
             var cells = Rooms().Where(r => r.GetComponent<roomInfo>()?.exit.Length > 0).Skip(1)
                 .Select(r => r.position + Dir(r.GetComponent<roomInfo>().exit)).Select(v => (Math.Round(v.x), Math.Round(v.y))).ToList();
             Assert.Equal(cells.Count, cells.Distinct().Count());
+            var at = Rooms().Where(r => r.GetComponent<roomInfo>()).Select(r => r.position).ToList();
+            Assert.Equal(at.Count, at.Distinct().Count());
+            branches += Rooms().Count(r => r.name == "WellStart(Clone)");
         }
+        Assert.True(branches > 0);
         Play.ToGame(1);
         RunManager(2, T(R("NS", "north", "south")));
         Assert.Equal(2, Play.Logs.Count(l => l == "Room generation got stuck!"));
         var made = Rooms().Where(r => r.GetComponent<roomInfo>()).ToList();
         Assert.Equal(new[] { "Start(Clone)", "Shop(Clone)", "Boss(Clone)" }, made.Select(r => r.name));
         Near(new Vector3(16, 0), made[1].position);
+        // A chain that turns back onto the starter is shut in and ends there.
+        Play.ToGame(1);
+        RunManager(4, T(R("WN", "west", "north"), R("SW", "south", "west"), R("ES", "east", "south")));
+        Assert.Equal(new[] { "Start(Clone)", "WN(Clone)", "SW(Clone)" }, Rooms().Where(r => r.GetComponent<roomInfo>()).Select(r => r.name));
     }
 
     [Fact]
@@ -360,6 +370,15 @@ public class LevelAndPlayerTests
         return room;
     }
 
+    // A roomInfo room with a well, its teleporter switched off.
+    static GameObject Well(GameObject room)
+    {
+        Teleporter well = new GameObject("Well").AddComponent<Teleporter>();
+        (well.enabled, room.GetComponent<roomInfo>().hasWell) = (false, true);
+        well.transform.SetParent(room.transform);
+        return room;
+    }
+
     static DropTable T(params GameObject[] rooms) => EngineHost.Asset<DropTable>(t =>
         (t.entities, t.weights) = (rooms, rooms.Select((r, i) => i == 0 ? 2f : 1f).ToArray()));
 
@@ -372,6 +391,8 @@ public class LevelAndPlayerTests
             (g.gridSizeX, g.gridSizeY, g.roomGenCount, g.rooms) = (16, 10, count, rooms);
             (g.starterRooms, g.shops) = (T(R("Start", "", "east")), T(R("Shop", "west", "east"), R("Shop", "south", "east"), R("Shop", "east", "east"), R("Shop", "north", "east")));
             (g.bossRooms, g.victoryRooms) = (T(R("Boss", "west", "")), T(R("Victory", "", "")));
+            (g.minWells, g.maxWells, g.wellRoomCountMin, g.wellRoomCountMax) = (1, 1, 4, 4);
+            (g.wellStarterRooms, g.wellRooms, g.wellEndRooms) = (T(Well(R("WellStart", "", "east"))), rooms, T(R("WellEnd", "", "")));
         });
         Game.Step(1);
     }

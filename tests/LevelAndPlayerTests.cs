@@ -386,7 +386,7 @@ public class LevelAndPlayerTests
     }
 
     static DropTable T(params GameObject[] rooms) => EngineHost.Asset<DropTable>(t =>
-        (t.entities, t.weights) = (rooms, rooms.Select((r, i) => i == 0 ? 2f : 1f).ToArray()));
+        (t.entities, t.weights) = (rooms, rooms.Select(_ => 1f).ToArray()));
 
     static void RunManager(int count, DropTable rooms, params GameObject[] enable)
     {

@@ -70,7 +70,7 @@ namespace UnityEngine
             List<Collider2D> all = Colliders();
             var bodies = all.ToDictionary(c => c, c => c.attachedRigidbody);
             var walls = all.Where(c => !c.isTrigger && bodies[c] == null).ToDictionary(c => c, c => c.Bounds());
-            var blocked = new List<(Collider2D, Collider2D)>();
+            var blocked = new HashSet<(Collider2D, Collider2D)>();
             foreach (Rigidbody2D rb in EngineHost.Live().Select(t => t.GetComponent<Rigidbody2D>()).Where(rb => rb != null).ToList())
             {
                 List<Collider2D> solids = all.Where(c => !c.isTrigger && bodies[c] == rb).ToList();
@@ -82,7 +82,7 @@ namespace UnityEngine
                     var hits = solids.SelectMany(s => free.Where(w => Overlap(s.Bounds(), w.Value)).Select(w => (s, w.Key))).ToList();
                     if (hits.Count == 0) continue;
                     rb.transform.position = from;
-                    blocked.AddRange(hits);
+                    blocked.UnionWith(hits);
                 }
             }
 

@@ -239,7 +239,7 @@ public static class Scenes
             g.wellEndRooms = Table(Room("WellEnd", "NESW", fill: r => MakePickUp(r, "Coin", 0, 0, a.coin, a.coinValue)));
             g.shops = Table(Room("Shop", "NESW", fill: Shop));
             g.bossRooms = Table("NESW".Select(side => Room("BossRoom" + side, side.ToString(), Table(a.enemies["SlimeBoss"]), 1,
-                r => Door(r, "VictoryExit", 0, -2, 1, 1, "ToDestination", V(1600, 996)))));
+                r => Door(r, "VictoryExit", 0, -2, 1, 1, "ToDestination", V(1600, 1000)))));
             g.victoryRooms = Table(Room("VictoryRoom", "", fill: r => { GameObject v = Obj("Victory", r, 0, 2); Box(v, 16, 1, true); Add<VictoryTransition>(v); }));
         });
         return a;

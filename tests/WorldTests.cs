@@ -72,8 +72,14 @@ public class WorldTests
     public void Job40_VictoryFreezesFadesInPlaysTheEndingThenLoadsTheMenu()
     {
         player p = Play.ToGame();
-        p.transform.position = new Vector3(1600, 1001.5f);
-        Game.Step(1);
+        Transform boss = Play.Find("Rooms").transform.Cast<Transform>().First(r => r.name.StartsWith("BossRoom"));
+        p.transform.position = boss.position;
+        Game.Step(2);
+        Object.Destroy(boss.Find("Enemies").GetChild(0).gameObject);
+        Game.Step(2);
+        Game.Step(40, "Vertical=-1"); // through the open VictoryExit, still holding down
+        Assert.InRange(p.transform.position.y, 996, 997); // stopped by the victory room's south wall
+        for (int i = 0; i < 80 && !Play.Find("Canvas/WinBg"); i++) Game.Step(1, "Vertical=1");
         Game.Step(10, "Horizontal=1");
         Assert.Equal(1600, p.transform.position.x);
         CanvasRenderer bg = Play.Find("Canvas/WinBg").GetComponent<CanvasRenderer>();

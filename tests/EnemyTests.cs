@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using Xunit;
 
 public class EnemyTests
@@ -89,8 +88,8 @@ public class EnemyTests
         player p = Play.ToGame(1);
         Enemy archer = Spawn("Skelearcher", 5, 0);
         bool wandered = false;
-        for (int i = 0; i < 300 && Roots("EnemyArrow(Clone)").Length == 0; i++) { Game.Step(1); wandered |= Velocity(archer).magnitude == 1.5f; }
-        GameObject arrow = Roots("EnemyArrow(Clone)").Single(), shown = Roots("WeaponGraphic(Clone)").Single();
+        for (int i = 0; i < 300 && Play.Roots("EnemyArrow(Clone)").Count == 0; i++) { Game.Step(1); wandered |= Velocity(archer).magnitude == 1.5f; }
+        GameObject arrow = Play.Roots("EnemyArrow(Clone)").Single(), shown = Play.Roots("WeaponGraphic(Clone)").Single();
         Assert.True(arrow.transform.position == archer.transform.position + Vector3.left);
         Assert.True(shown.transform.position == arrow.transform.position);
         Assert.Equal((90f, 90f), (arrow.transform.rotation.eulerAngles.z, shown.transform.rotation.eulerAngles.z));
@@ -117,6 +116,5 @@ public class EnemyTests
 
     static Enemy Spawn(string name, float x, float y) => Play.Spawn(Play.Assets.enemies[name], x, y).GetComponent<Enemy>();
     static Vector2 Velocity(Enemy e) => e.GetComponent<Rigidbody2D>().velocity;
-    static GameObject[] Roots(string name) => SceneManager.GetActiveScene().GetRootGameObjects().Where(g => g.name == name).ToArray();
-    static GameObject[] Volley(Enemy boss) => Roots("EnemyArrow(Clone)").Where(a => a.transform.position == boss.transform.position).ToArray();
+    static GameObject[] Volley(Enemy boss) => Play.Roots("EnemyArrow(Clone)").Where(a => a.transform.position == boss.transform.position).ToArray();
 }

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using Xunit;
 
 public class EquipmentTests
@@ -87,7 +86,7 @@ public class EquipmentTests
         {
             far = Mathf.Max(far, boom.position.x);
             Assert.Equal(999, p.weaponCooldowns[0]);
-            Assert.Single(Roots("Boomerang(Clone)"));
+            Assert.Single(Play.Roots("Boomerang(Clone)"));
         }
         Assert.False(boom);
         Assert.InRange(far, 6f, 6.3f);
@@ -135,7 +134,7 @@ public class EquipmentTests
         p.mana = 9;
         Assert.Null(Use(p, "Cast Spell", Right));
         Game.Step(8, "Cast Spell");
-        Assert.Single(Roots("NoManaParticle(Clone)"));
+        Assert.Single(Play.Roots("NoManaParticle(Clone)"));
         Assert.Equal(9, p.mana);
     }
 
@@ -147,7 +146,7 @@ public class EquipmentTests
         Assert.Null(Use(p, "Cast Spell", Up));
         Assert.Equal(10, p.mana);
         Game.Step(1);
-        List<GameObject> pulses = Roots("ChaosPulseBolt(Clone)");
+        List<GameObject> pulses = Play.Roots("ChaosPulseBolt(Clone)");
         Assert.Equal(4, pulses.Count);
         Rigidbody2D rb = pulses[0].GetComponent<Rigidbody2D>();
         rb.velocity = new Vector2(rb.velocity.x * 3, rb.velocity.y);
@@ -166,7 +165,7 @@ public class EquipmentTests
         for (int i = 0; bolt && i < 40; i++) Game.Step(1);
         Assert.False(bolt);
         Assert.Equal((2, 10), (slime.stats.hp, p.mana));
-        Assert.Equal(new[] { "(0.0, -7.0)", "(0.0, 7.0)" }, Roots("ForkingBolt(Clone)").Select(V).OrderBy(v => v));
+        Assert.Equal(new[] { "(0.0, -7.0)", "(0.0, 7.0)" }, Play.Roots("ForkingBolt(Clone)").Select(V).OrderBy(v => v));
     }
 
     [Fact]
@@ -251,7 +250,7 @@ public class EquipmentTests
         var shots = new List<(int, float, int)>();
         var seen = new HashSet<GameObject>();
         for (int i = 0; turret && i < 120; i++, Game.Step(1))
-            foreach (GameObject a in Roots("Arrow(Clone)").Where(seen.Add))
+            foreach (GameObject a in Play.Roots("Arrow(Clone)").Where(seen.Add))
                 shots.Add((i, a.transform.rotation.eulerAngles.z, a.GetComponent<EquipmentProperties>().stats.damage));
         Assert.Equal(new[] { (13, 270f, 3), (38, 0f, 3), (63, 90f, 3), (88, 180f, 3) }, shots);
         Assert.Equal((1, 10), (slime.stats.hp, p.mana));
@@ -316,8 +315,7 @@ public class EquipmentTests
         return e;
     }
 
-    static List<GameObject> Roots(string name) => SceneManager.GetActiveScene().GetRootGameObjects().Where(g => g.name == name).ToList();
-    static GameObject Last(string name) => Roots(name).LastOrDefault();
+    static GameObject Last(string name) => Play.Roots(name).LastOrDefault();
     static Vector2 Velocity(GameObject g) => g.GetComponent<Rigidbody2D>().velocity;
     static string V(Component c) => V(c.gameObject);
     static string V(GameObject g) => (Velocity(g) + Vector2.zero).ToString();

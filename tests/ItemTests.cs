@@ -1,6 +1,5 @@
 using System.Linq;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
@@ -38,7 +37,7 @@ public class ItemTests
         Game.Step(2);
         Assert.Equal(new[] { a.weapons["Sword"], a.weapons["Bow"] }, p.weaponList);
         Assert.Null(p.spellList[1]);
-        PickUp old = Roots("PickUp(Clone)").Single().GetComponent<PickUp>();
+        PickUp old = Play.Roots("PickUp(Clone)").Single().GetComponent<PickUp>();
         Assert.Equal((a.weapons["Broadsword"], true), (old.item, old.requiresInteraction));
     }
 
@@ -108,7 +107,7 @@ public class ItemTests
         p.transform.position = shop.position + new Vector3(-2, 1);
         Game.Step(3);
         Assert.Equal(0, shop.Find("ItemSpawners").childCount);
-        PickUp ware = Roots("PickUp(Clone)").Select(g => g.GetComponent<PickUp>()).Single(w => w.transform.position.x < shop.position.x);
+        PickUp ware = Play.Roots("PickUp(Clone)").Select(g => g.GetComponent<PickUp>()).Single(w => w.transform.position.x < shop.position.x);
         Assert.InRange(ware.price, 20, 25);
         Assert.Equal(ware.price + " c", ware.transform.Find("TextCanvas/Text").GetComponent<Text>().text);
         p.coins = ware.price - 1;
@@ -123,7 +122,6 @@ public class ItemTests
     }
 
     static Transform Room(string name) => Play.Find("Rooms").transform.Find(name);
-    static GameObject[] Roots(string name) => SceneManager.GetActiveScene().GetRootGameObjects().Where(g => g.name == name).ToArray();
     static string[] Rolls(DropTable t) => Enumerable.Range(0, 20).Select(_ => t.GetEquipmentDrop().name).Distinct().OrderBy(s => s).ToArray();
 
     static PickUp Drop(GameObject item, float x, float y)

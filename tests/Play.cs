@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -41,6 +42,8 @@ public static class Play
     public static player Player => GameObject.FindWithTag("Player").GetComponent<player>();
     public static Scenes.Assets Assets => Scenes.Get();
     public static GameObject Find(string path) => GameObject.Find(path);
+    /// <summary>The running scene's top-level objects of that name, oldest first.</summary>
+    public static List<GameObject> Roots(string name) => SceneManager.GetActiveScene().GetRootGameObjects().Where(g => g.name == name).ToList();
 
     /// <summary>A copy of a prefab of the example's, placed in the running scene.</summary>
     public static GameObject Spawn(GameObject prefab, float x, float y, Transform parent = null)

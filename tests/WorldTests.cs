@@ -134,7 +134,7 @@ public class WorldTests
         Assert.False(d);
     }
 
-    static GameObject Root(string name) => SceneManager.GetActiveScene().GetRootGameObjects().Single(g => g.name == name);
+    static GameObject Root(string name) => Play.Roots(name).Single();
     static string Line() => Play.Find("Canvas/DialogueBox/DialogueText").GetComponent<Text>().text + "|" +
         Play.Find("Canvas/DialogueBox/Portrait").GetComponent<Image>().sprite.name;
 }

@@ -58,7 +58,8 @@ public class ButtonStart : MonoBehaviour
     public void ScrollCharacters(int scrollValue)
     {
         // Wraps around at both ends. With 3 characters, scrolling +1 from index 2 gives 0, and
-        // scrolling -1 from 0 gives 2.
+        // scrolling -1 from 0 gives 2. The weapon and spell indices go back to 0, since the new
+        // character's lists may be shorter.
         CharacterSelectScreen css = GameObject.Find("CharacterSelectHolder").transform.Find("CharacterSelect").gameObject.GetComponent<CharacterSelectScreen>();
         int newIndex = css.currentCharacterIndex + scrollValue;
         if (newIndex >= css.characters.characterInfos.Count)
@@ -70,6 +71,7 @@ public class ButtonStart : MonoBehaviour
             newIndex = css.characters.characterInfos.Count - 1;
         }
         css.currentCharacterIndex = newIndex;
+        css.currentWep1Index = css.currentWep1SpellIndex = css.currentWep2Index = css.currentWep2SpellIndex = 0;
     }
 
     // Weapon And Spell Selection

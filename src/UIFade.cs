@@ -15,8 +15,9 @@ public class UIFade : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-        SceneManager.LoadScene(1);
         img = GetComponent<Image>();
+        img.GetComponent<CanvasRenderer>().SetAlpha(0.0f);
+        img.CrossFadeAlpha(1, 1, false);
     }
 
     // Update is called once per frame
@@ -25,9 +26,7 @@ public class UIFade : MonoBehaviour
         // The stage advances only when the alpha reaches exactly 1 or 0.
         if (stage == 0) // Fade In
         {
-            img.GetComponent<CanvasRenderer>().SetAlpha(0.0f);
-            img.CrossFadeAlpha(1, 1, false);
-            if (img.color.a == 1)
+            if (img.GetComponent<CanvasRenderer>().GetAlpha() == 1)
             {
                 stage++;
             }
@@ -38,13 +37,12 @@ public class UIFade : MonoBehaviour
             if (delay <= 0)
             {
                 stage++;
+                img.CrossFadeAlpha(0, 1, false);
             }
         }
         else // Fade Out
         {
-            img.GetComponent<CanvasRenderer>().SetAlpha(0.0f);
-            img.CrossFadeAlpha(0, 1, false);
-            if (img.color.a == 0)
+            if (img.GetComponent<CanvasRenderer>().GetAlpha() == 0)
             {
                 SceneManager.LoadScene(1);
             }

@@ -11,9 +11,17 @@ public class MenuTests
     public void Job01_SplashHandsOverToTheTitleScreen()
     {
         Game.Start(1);
-        Assert.Equal(0, SceneManager.GetActiveScene().buildIndex);
         Assert.NotNull(GameObject.Find("Splash").GetComponent<UIFade>());
-        Game.Step(1);
+        CanvasRenderer splash = GameObject.Find("Splash").GetComponent<CanvasRenderer>();
+        // One second each, at 50 frames a second: fading in, held, fading out.
+        Game.Step(25);
+        Assert.Equal(0.5f, splash.GetAlpha(), 1);
+        Game.Step(50);
+        Assert.Equal(1f, splash.GetAlpha());
+        Game.Step(50);
+        Assert.Equal(0.5f, splash.GetAlpha(), 1);
+        Assert.Equal(0, SceneManager.GetActiveScene().buildIndex);
+        Game.Step(29);
         Assert.Equal(1, SceneManager.GetActiveScene().buildIndex);
         Assert.NotNull(GameObject.Find("TitleScreen"));
     }
@@ -69,10 +77,11 @@ public class MenuTests
         Assert.Equal(new[] { 1, 3, 1, 4, 0 }, Indices(css));
         Game.Click("NextSpell1");
         Assert.Equal(0, css.currentWep1SpellIndex);
+        // Another character starts from its first weapons and spells, as its lists may be shorter.
         Clicks("NextCharacter", "NextWep1", "NextWep2");
-        Assert.Equal(new[] { 0, 4, 0, 0, 0 }, Indices(css));
+        Assert.Equal(new[] { 0, 1, 0, 1, 0 }, Indices(css));
         // Spell 2 follows weapon 2's list (Bow: 2 spells), not weapon 1's (Broadsword: 1).
-        Clicks("NextSpell1", "NextWep1", "NextWep1", "PrevWep2", "PrevWep2", "PrevSpell2");
+        Clicks("NextSpell1", "NextWep2", "NextWep2", "PrevSpell2");
         Assert.Equal(new[] { 0, 1, 0, 3, 1 }, Indices(css));
         Assert.Equal("turret icon", Sprite("WeaponAndSpellSelectors/SecondWep/Spell"));
         Game.Click("NextSpell2");

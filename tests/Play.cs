@@ -15,7 +15,7 @@ public static class Play
     /// <summary>What Debug.Log and print wrote since the last start.</summary>
     public static readonly List<string> Logs = new List<string>();
 
-    /// <summary>Scene 1, the title screen, with HOME in a new folder unless keepHome.</summary>
+    /// <summary>Scene 1, the title screen, after the splash, with HOME in a new folder unless keepHome.</summary>
     public static void ToMenus(int seed = 1, bool keepHome = false)
     {
         if (!keepHome || Home == null)
@@ -26,7 +26,8 @@ public static class Play
         Logs.Clear();
         EngineHost.log = Logs.Add;
         Game.Start(seed);
-        Game.Step(2);
+        // The splash fades in, holds and fades out for 154 frames; the title screen starts on the next.
+        Game.Step(155);
     }
 
     /// <summary>Scene 2, started from the character select with its defaults.</summary>

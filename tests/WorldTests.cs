@@ -84,10 +84,10 @@ public class WorldTests
         Assert.Equal(1600, p.transform.position.x);
         CanvasRenderer bg = Play.Find("Canvas/WinBg").GetComponent<CanvasRenderer>();
         Assert.InRange(bg.GetAlpha(), 0.05f, 0.15f);
-        Game.Step(90);
-        Assert.Equal(1, bg.GetAlpha());
+        Game.Step(89);
         Assert.Null(Play.Find("Canvas/DialogueBox"));
-        Game.Step(1);
+        Game.Step(2); // 2 s after the trigger, give or take the float clock's rounding
+        Assert.Equal(1, bg.GetAlpha());
         Assert.Equal(Play.Assets.npcData.lines["kiffieVictory1"] + "|no head", Line());
         Game.Step(1, "Interact");
         Game.Step(1, "Interact");

@@ -110,9 +110,9 @@ public class LevelGenerator : MonoBehaviour
                         }
                         else
                         {
-                            // Example: with additionalWellChance 30, a draw of 0 to 30 (31 of 101
+                            // Example: with additionalWellChance 30, a draw of 0 to 29 (30 of 100
                             // values) builds a well level.
-                            if (Random.Range(0, 101) <= settings.additionalWellChance)
+                            if (Random.Range(0, 100) < settings.additionalWellChance)
                             {
                                 GenerateWellLevel(wellTeleporter);
                             }

@@ -83,10 +83,13 @@ public class Room : MonoBehaviour
 
     void CheckClearStatus() {
         // Runs every frame. An empty Enemies child marks the room cleared and lowers the boss
-        // barrier, including for rooms that never had enemies.
+        // barrier, including for rooms that never had enemies. The boss bar is only hidden by the
+        // player's room, so another cleared room leaves a fight's bar alone.
         if (gameObject.transform.Find("Enemies").childCount == 0) {
             cleared = true;
-            bossBar.GetComponent<UIBossBar>().DisableSelf();
+            if (player.GetRoom() == gameObject) {
+                bossBar.GetComponent<UIBossBar>().DisableSelf();
+            }
             transform.Find("RoomEdgesPlayer").gameObject.SetActive(false);
         }
         else { //only check if the player is in the room-- these checks are done once so we cant check that way

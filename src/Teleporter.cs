@@ -69,9 +69,10 @@ public class Teleporter : MonoBehaviour
         if (requiresInteraction && open) {
             GameObject collidedObject = GameObject.FindWithTag("Player");
             // Rope is spent once, then the teleporter stays usable without it. Without
-            // requiresRope, any rope in stock lets the player pass without spending it.
+            // requiresRope, any rope in stock lets the player pass without spending it; an
+            // alwaysActive one lets a player with no rope pass and spends none.
             if (collidedObject.GetComponent<player>().rope > 0 || ropeAttached || alwaysActive) {
-                if (!ropeAttached && requiresRope) {
+                if (!ropeAttached && requiresRope && collidedObject.GetComponent<player>().rope > 0) {
                     collidedObject.GetComponent<player>().rope -= 1;
                     ropeAttached = true;
                 }

@@ -107,9 +107,8 @@ public class levelManager : MonoBehaviour
 
             if (info.entrance == beginningExit)
             {
-                // Checks the cell the candidate would exit into against prevRoomPos, while the
-                // room itself is placed from startPoint.
-                if (!locationList.Contains(GetNewPos(info.exit, prevRoomPos)))
+                // Checks the cell the room is placed on, next to startPoint.
+                if (!locationList.Contains(GetNewPos(beginningExit, prevRoomPos)))
                 {
                     GameObject roomInst = Instantiate(room, GetNewPos(beginningExit, startPoint.transform.position), Quaternion.identity);
                     roomInst.transform.parent = roomFolder;
@@ -129,9 +128,9 @@ public class levelManager : MonoBehaviour
                             }
                             else if (wellsGenerated < settings.maxWells)
                             {
-                                // Range(0, 100) gives 0 to 99 and the test uses <=. A chance of 10
-                                // therefore passes on 11 of 100 values.
-                                if (Random.Range(0, 100) <= settings.additionalWellChance)
+                                // Range(0, 100) gives 0 to 99 and the test uses <. A chance of 10
+                                // therefore passes on 10 of 100 values.
+                                if (Random.Range(0, 100) < settings.additionalWellChance)
                                 {
                                     GenerateWellLevel(well);
                                 }
@@ -222,7 +221,7 @@ public class levelManager : MonoBehaviour
                         }
                         else if (wellsGenerated >= settings.minWells && wellsGenerated < settings.maxWells)
                         {
-                            if (Random.Range(0, 100) <= settings.additionalWellChance)
+                            if (Random.Range(0, 100) < settings.additionalWellChance)
                             {
                                 GenerateWellLevel(EntranceWell);
                                 break;

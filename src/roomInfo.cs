@@ -50,13 +50,16 @@ public class roomInfo : MonoBehaviour
     void CheckClearStatus()
     {
         // A room with no enemy children counts as cleared, including one that never had spawn
-        // points.
+        // points. Only the player's room hides the boss bar.
         if (gameObject.transform.Find("Enemies").childCount == 0)
         {
             cleared = true;
 
-            bossBar.SetActive(false);
-            bossBar.GetComponent<UIBossBar>().bossEnemy = null;
+            if (player.GetRoom() == gameObject)
+            {
+                bossBar.SetActive(false);
+                bossBar.GetComponent<UIBossBar>().bossEnemy = null;
+            }
             transform.Find("RoomEdgesPlayer").gameObject.SetActive(false);
         }
         else

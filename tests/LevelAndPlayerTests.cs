@@ -196,6 +196,9 @@ public class LevelAndPlayerTests
         Game.Step(2);
         Assert.False(bar.activeSelf);
         p.transform.position = room.position;
+        // Cleared rooms that run after the boss room, of both kinds, leave the bar alone.
+        UnityEngine.Object.Instantiate(GameObject.Find("VictoryRoom(Clone)"), new Vector3(3200, 0), Quaternion.identity);
+        Play.Spawn(R("Empty", "", ""), 3200, 200);
         Game.Step(2);
         Assert.True(bar.activeSelf && edges.gameObject.activeSelf);
         Enemy boss = room.Find("Enemies").GetChild(0).GetComponent<Enemy>();

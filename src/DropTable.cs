@@ -34,7 +34,7 @@ public class DropTable : ScriptableObject
             EquipmentProperties properties = equipment.GetComponent<EquipmentProperties>();
 
             if (properties.stats.type == "Spell") {
-                if (System.Array.Exists(playerRef.weaponList, thing => thing == equipment)) {
+                if (System.Array.Exists(playerRef.spellList, thing => thing == equipment)) {
                     if (properties.stats.upgradedVersions != null) {
                         //the equipment has upgraded stats
                         //return a random roll from the upgraded pool.

@@ -15,6 +15,14 @@ public class EnemyOld : MonoBehaviour
         hp = stats.maxHp;
     }
 
+    private void Update()
+    {
+        if (invulTime > 0)
+        {
+            invulTime -= Time.deltaTime;
+        }
+    }
+
     public virtual void ReceiveDamage(int damage, float invulTimeInflicted = 1f, float stuckTime = 0f, float knockback = 0f, Vector2? direction = null)
     {
         if (direction == null)

@@ -93,7 +93,7 @@ public abstract class EquipmentProperties : MonoBehaviour
         float rotation = transform.rotation.eulerAngles.z;
         Vector2 finalVector;
         // Rotation functions
-        if (rotation < 1 || rotation == 0)
+        if (rotation < 1 || rotation > 359)
         {
             finalVector = new Vector2(0, 1); // 0@
         }

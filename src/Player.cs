@@ -505,8 +505,8 @@ public class player : MonoBehaviour
                 material.SetColor("_Color", new Color(0.7075472f, 0.1368369f, 0.1368369f, 0.6f));
             }
             else {
-                // Color takes 0–1 channels; these values clamp to white, with alpha 0.
-                material.SetColor("_Color", new Color(255, 255, 255, 0));
+                // Back to plain white, fully opaque.
+                material.SetColor("_Color", new Color(1, 1, 1, 1));
             }
 
         }

@@ -44,9 +44,8 @@ public class SpellForking : EquipmentProperties
 
         float xInput = 0;
         float yInput = 0;
-        // Exact angles only here. Any other angle gives a zero knockback direction, unlike the
-        // floored check in MoveArrow.
-        switch (rotation)
+        // Rounded as in MoveArrow, so an angle read back as 89.99 counts as 90.
+        switch (System.Math.Round(rotation) % 360)
         {
             case 0:
                 yInput = projectileSpeed;
@@ -109,9 +108,8 @@ public class SpellForking : EquipmentProperties
         float x = 0;
         float y = 0;
 
-        // Flooring lets fractional angles such as 90.4 count as 90. Anything below the next whole
-        // step still falls to zero velocity.
-        switch (System.Math.Floor(rotation))
+        // Rounding lets fractional angles such as 89.99 and 90.4 count as 90, and 359.99 as 0.
+        switch (System.Math.Round(rotation) % 360)
         {
             case 0:
                 y = projectileSpeed;

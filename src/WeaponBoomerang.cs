@@ -64,8 +64,8 @@ public class WeaponBoomerang : EquipmentProperties
         }
 
         // The catch check needs phase above zero, so being near the player before the turn does
-        // not end the throw.
-        if ((player.transform.position - transform.position).magnitude < 0.1f && phase > 0)
+        // not end the throw. Within one frame's step it is caught rather than flying past.
+        if ((player.transform.position - transform.position).magnitude < Mathf.Max(0.1f, projectileSpeed * Time.deltaTime) && phase > 0)
         {
             player.weaponCooldowns[weaponIdInPlayer] = 0;
             DestroySelf();

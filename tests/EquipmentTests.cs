@@ -91,6 +91,12 @@ public class EquipmentTests
         Assert.False(boom);
         Assert.InRange(far, 6f, 6.3f);
         Assert.Equal(0, p.weaponCooldowns[0]);
+        // One fast enough to step past the player in a frame is caught all the same.
+        boom = Use(p, "Attack", Right).transform;
+        boom.GetComponent<WeaponBoomerang>().projectileSpeed = 20;
+        for (frames = 0; boom && frames < 100; frames++) Game.Step(1);
+        Assert.False(boom);
+        Assert.Equal(0, p.weaponCooldowns[0]);
     }
 
     [Fact]
@@ -166,6 +172,10 @@ public class EquipmentTests
         Assert.False(bolt);
         Assert.Equal((2, 10), (slime.stats.hp, p.mana));
         Assert.Equal(new[] { "(0.0, -7.0)", "(0.0, 7.0)" }, Play.Roots("ForkingBolt(Clone)").Select(V).OrderBy(v => v));
+        // A side bolt whose angle reads back just below 90 still flies and knocks to the left.
+        GameObject side = Object.Instantiate(Play.Assets.spells["Forking"].GetComponent<SpellForking>().childBolt, Vector3.zero, Quaternion.Euler(0, 0, 89.99f));
+        Assert.Equal("(-7.0, 0.0)", V(side));
+        Assert.Equal(Vector2.left, side.transform.Find("Hitbox").GetComponent<AttackHitbox>().knockbackDirection);
     }
 
     [Fact]

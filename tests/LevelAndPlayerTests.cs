@@ -280,7 +280,7 @@ public class LevelAndPlayerTests
         Assert.Equal(10, p.hp);
         p.transform.position = Vector3.zero;
         Game.Step(55);
-        Assert.Equal(0f, m.GetColor("_Color").a);
+        Assert.Equal(Color.white, m.GetColor("_Color"));
     }
 
     [Fact]

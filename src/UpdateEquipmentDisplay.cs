@@ -33,7 +33,7 @@ public class UpdateEquipmentDisplay : MonoBehaviour
         if (playerScript.weapon != null)
         {
             wepIcon.sprite = playerScript.weapon.GetComponent<EquipmentProperties>().stats.icon;
-            GameObject.Find("WepImg").GetComponent<Image>().color = new Color(1, 1, 1, 1);
+            wepIcon.transform.parent.GetComponent<Image>().color = new Color(1, 1, 1, 1); // WepImg
 
             player playerClass = playerScript.GetComponent<player>(); // Update the weapon cooldown
 

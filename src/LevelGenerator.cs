@@ -198,7 +198,7 @@ public class LevelGenerator : MonoBehaviour
         // that is shut in leaves lastRoom null and gets none.
         if (lastRoom)
         {
-            Instantiate(settings.wellEndRooms.GetDrop(), lastRoom.transform.position + ((Vector3)SideToVector(InvertSides(wellNextSide)[0])), Quaternion.identity);
+            Instantiate(settings.wellEndRooms.GetDrop(), lastRoom.transform.position + SideToVector(InvertSides(wellNextSide)[0]), Quaternion.identity);
         }
     }
 

@@ -120,7 +120,7 @@ public class player : MonoBehaviour
     /// </summary>
     public void GainMana(int manaGain) {
         mana += manaGain;
-        if (mana > maxMana) {mana = maxMana;};
+        if (mana > maxMana) {mana = maxMana;}
     }
 
     void CheckWeaponSwap() {

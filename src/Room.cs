@@ -106,10 +106,9 @@ public class Room : MonoBehaviour
     }
 
     public void ToggleEnemies(bool state) {
-        var rchicldn = transform;
         // Walks the children from last to first, matching them by exact name.
-        for (int i = rchicldn.childCount; i > 0; i--) {
-            Transform childTrans = rchicldn.GetChild(i - 1);
+        for (int i = transform.childCount; i > 0; i--) {
+            Transform childTrans = transform.GetChild(i - 1);
             if (childTrans.name == "Enemies") {
                 foreach (Transform enemies in childTrans.transform) {
                     enemies.gameObject.SetActive(state);

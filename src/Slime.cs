@@ -20,12 +20,12 @@ public class Slime : Enemy
         player = GameObject.Find("Player");
 
         directionList = new List<string>();
-        directionList.Add(("horizontal"));
-        directionList.Add(("vertical"));
+        directionList.Add("horizontal");
+        directionList.Add("vertical");
 
         modList = new List<int>();
-        modList.Add((-1));
-        modList.Add((1));
+        modList.Add(-1);
+        modList.Add(1);
     }
 
     public override void AI()

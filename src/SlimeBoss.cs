@@ -24,12 +24,12 @@ public class SlimeBoss : Enemy
         player = GameObject.Find("Player");
 
         directionList = new List<string>();
-        directionList.Add(("horizontal"));
-        directionList.Add(("vertical"));
+        directionList.Add("horizontal");
+        directionList.Add("vertical");
 
         modList = new List<int>();
-        modList.Add((-1));
-        modList.Add((1));
+        modList.Add(-1);
+        modList.Add(1);
     }
 
     public override void AI()
@@ -98,7 +98,7 @@ public class SlimeBoss : Enemy
         {
             // Projectiles rotated 0, 90, 180 and 270 degrees about z, one in each cardinal
             // direction.
-            GameObject newProjectile = Instantiate(projectile, transform.position, Quaternion.Euler(0, 0, dir));
+            Instantiate(projectile, transform.position, Quaternion.Euler(0, 0, dir));
         }
     }
 

@@ -161,11 +161,9 @@ public class SpellForking : EquipmentProperties
     /// </summary>
     public override void OnDealtDamage()
     {
-        GameObject obj = Instantiate(childBolt, transform.position, transform.rotation * Quaternion.Euler(0,0,90));
-        SpellForking offshootProperties = obj.GetComponent<SpellForking>();
+        Instantiate(childBolt, transform.position, transform.rotation * Quaternion.Euler(0,0,90));
 
-        GameObject obj2 = Instantiate(childBolt, transform.position, transform.rotation * Quaternion.Euler(0, 0, -90));
-        SpellForking offshootProperties2 = obj2.GetComponent<SpellForking>();
+        Instantiate(childBolt, transform.position, transform.rotation * Quaternion.Euler(0, 0, -90));
 
         DestroySelf();
     }

@@ -20,8 +20,8 @@ public class SpellSSS : EquipmentProperties
         player = GameObject.FindWithTag("Player").GetComponent<player>();
         render.sprite = player.weapon.GetComponent<SpriteRenderer>().sprite;
         box = GetComponent<BoxCollider2D>();
-        box.size = player.GetComponent<player>().weapon.GetComponent<BoxCollider2D>().size;
-        box.offset = player.GetComponent<player>().weapon.GetComponent<BoxCollider2D>().offset;
+        box.size = player.weapon.GetComponent<BoxCollider2D>().size;
+        box.offset = player.weapon.GetComponent<BoxCollider2D>().offset;
         EquipmentStats playerWeaponStats = player.weapon.GetComponent<EquipmentProperties>().stats;
 
         // Damage takes the larger of this spell's own value and the weapon's, but knockback always

@@ -22,8 +22,8 @@ public class SpellSSSR : EquipmentProperties
         player = GameObject.FindWithTag("Player").GetComponent<player>();
         render.sprite = player.weapon.GetComponent<SpriteRenderer>().sprite;
         box = GetComponent<BoxCollider2D>();
-        box.size = player.GetComponent<player>().weapon.GetComponent<BoxCollider2D>().size;
-        box.offset = player.GetComponent<player>().weapon.GetComponent<BoxCollider2D>().offset;
+        box.size = player.weapon.GetComponent<BoxCollider2D>().size;
+        box.offset = player.weapon.GetComponent<BoxCollider2D>().offset;
         EquipmentStats playerWeaponStats = player.weapon.GetComponent<EquipmentProperties>().stats;
 
         // Damage takes the larger of the two values, and knockback is replaced by the weapon's

@@ -35,13 +35,12 @@ public class UpdateEquipmentDisplay : MonoBehaviour
             wepIcon.sprite = playerScript.weapon.GetComponent<EquipmentProperties>().stats.icon;
             wepIcon.transform.parent.GetComponent<Image>().color = new Color(1, 1, 1, 1); // WepImg
 
-            player playerClass = playerScript.GetComponent<player>(); // Update the weapon cooldown
-
+            // Update the weapon cooldown
             // The fill is the remaining cooldown over the reload time. For example, 0.5 of 2
             // seconds left gives 0.25.
-            if (playerClass.weaponCooldowns[playerClass.weaponIndex] > 0)
+            if (playerScript.weaponCooldowns[playerScript.weaponIndex] > 0)
             {
-                wepIconFill.fillAmount = playerClass.weaponCooldowns[playerClass.weaponIndex] / playerClass.weapon.GetComponent<EquipmentProperties>().stats.weaponReloadTime;
+                wepIconFill.fillAmount = playerScript.weaponCooldowns[playerScript.weaponIndex] / playerScript.weapon.GetComponent<EquipmentProperties>().stats.weaponReloadTime;
             }
             else
             {

@@ -89,7 +89,6 @@ public class WeaponArching : EquipmentProperties
         if (collision.gameObject.CompareTag("Monster"))
         {
             Enemy enemyProperties = collision.gameObject.GetComponent<Enemy>();
-            var transformRotation = transform.rotation.eulerAngles;
             // Knockback follows the player's facing, not the blade's angle.
             Vector2 rotationVector = player.GetRotation("4CD");
             enemyProperties.ReceiveDamage(

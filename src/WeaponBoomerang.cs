@@ -59,7 +59,7 @@ public class WeaponBoomerang : EquipmentProperties
                 break;
             default:
                 Vector3 dirToPlayer = (player.transform.position - transform.position).normalized;
-                rb.velocity = (Vector2)dirToPlayer * projectileSpeed;
+                rb.velocity = dirToPlayer * projectileSpeed;
                 break;
         }
 

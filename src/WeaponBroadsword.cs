@@ -60,7 +60,6 @@ public class WeaponBroadsword : EquipmentProperties
         if (collision.gameObject.CompareTag("Monster"))
         {
             Enemy enemyProperties = collision.gameObject.GetComponent<Enemy>();
-            var transformRotation = transform.rotation.eulerAngles;
             // Knockback follows the player's facing, not the blade's current angle.
             Vector2 rotationVector = player.GetRotation("4CD");
             enemyProperties.ReceiveDamage(

@@ -26,7 +26,6 @@ public class WeaponSword : EquipmentProperties
         if (collision.gameObject.CompareTag("Monster"))
         {
             Enemy enemyProperties = collision.gameObject.GetComponent<Enemy>();
-            var transformRotation = transform.rotation.eulerAngles;
             // Unlike the broadsword, knockback follows this object's own rotation rather than the
             // player's facing.
             Vector2 rotationVector = GetRotationVector();

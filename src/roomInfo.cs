@@ -83,11 +83,10 @@ public class roomInfo : MonoBehaviour
 
     public void ToggleEnemies(bool state)
     {
-        Transform t = transform;
         // Counts down through the children by index, so all of them are visited.
-        for (int i = t.childCount; i > 0; i--)
+        for (int i = transform.childCount; i > 0; i--)
         {
-            Transform child = t.GetChild(i - 1);
+            Transform child = transform.GetChild(i - 1);
             if (child.name == "Enemies")
             {
                 foreach (Transform enemy in child.transform)

@@ -40,9 +40,9 @@ public class AttackHitbox : MonoBehaviour
         {
             // Read before ReceiveDamage so the check below sees the invulnerability timer from
             // before this hit.
-            float invulPhantom = collider.GetComponent<Enemy>().invulTime;
+            float invulTimeBeforeHit = collider.GetComponent<Enemy>().invulTime;
             collider.GetComponent<Enemy>().ReceiveDamage(damage, invulTimeInflicted, stuckTime, knockback, knockbackDirection);
-            if(parentEquip != null && invulPhantom <= 0)
+            if(parentEquip != null && invulTimeBeforeHit <= 0)
             {
                 parentEquip.OnDealtDamage();
             }

@@ -362,25 +362,25 @@ public class player : MonoBehaviour
         if (Input.GetButtonDown("Interact")) {
             // Casts up to 1.5 units along the raw facing blend. Every hit is handled in order, but
             // the first NPC ends the loop.
-            RaycastHit2D[] hit = Physics2D.RaycastAll(transform.position, new Vector2(anim.GetFloat("BlendX"), anim.GetFloat("BlendY")), 1.5f);
-            foreach (RaycastHit2D i in hit) {
-                GameObject v = i.collider.gameObject;
-                if (v.tag == "NPC" && stuckTime <= 0) {
-                    NPCProperties npc = v.GetComponent<NPCProperties>();
-                    npc.dialogue.BeginDialogue(v);
+            RaycastHit2D[] hits = Physics2D.RaycastAll(transform.position, new Vector2(anim.GetFloat("BlendX"), anim.GetFloat("BlendY")), 1.5f);
+            foreach (RaycastHit2D hit in hits) {
+                GameObject hitObject = hit.collider.gameObject;
+                if (hitObject.tag == "NPC" && stuckTime <= 0) {
+                    NPCProperties npc = hitObject.GetComponent<NPCProperties>();
+                    npc.dialogue.BeginDialogue(hitObject);
                     return;
                 }
-                else if (v.tag == "Teleporter" && stuckTime <= 0) {
-                    Teleporter tp = v.GetComponent<Teleporter>();
+                else if (hitObject.tag == "Teleporter" && stuckTime <= 0) {
+                    Teleporter tp = hitObject.GetComponent<Teleporter>();
                     tp.Interact();
                 }
-                else if (v.tag == "PickUp") {
-                    if (v.GetComponent<PickUp>().requiresInteraction) {
-                        PickUpItem(v);
+                else if (hitObject.tag == "PickUp") {
+                    if (hitObject.GetComponent<PickUp>().requiresInteraction) {
+                        PickUpItem(hitObject);
                     }
                 }
-                else if (v.tag == "Treasure") {
-                    TreasureInfo chest = v.GetComponent<TreasureInfo>();
+                else if (hitObject.tag == "Treasure") {
+                    TreasureInfo chest = hitObject.GetComponent<TreasureInfo>();
                     chest.OpenChest();
                 }
             }

@@ -110,8 +110,8 @@ public class Room : MonoBehaviour
         for (int i = transform.childCount; i > 0; i--) {
             Transform childTrans = transform.GetChild(i - 1);
             if (childTrans.name == "Enemies") {
-                foreach (Transform enemies in childTrans.transform) {
-                    enemies.gameObject.SetActive(state);
+                foreach (Transform enemy in childTrans.transform) {
+                    enemy.gameObject.SetActive(state);
                 }
             }
             else if (childTrans.name == "RoomEdgesEnemies") {

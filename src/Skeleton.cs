@@ -100,15 +100,15 @@ public class Skeleton : Enemy
                         // Probes up and up-diagonally. A "Room" hit there sends the enemy down,
                         // otherwise it goes up. Hits on anything not tagged "Room" leave the
                         // blocked horizontal direction unchanged.
-                        RaycastHit2D downDir = CastRay(new Vector2(0, 1));
-                        RaycastHit2D downLeftDir = CastRay(new Vector2(0.3f, 0.6f));
-                        RaycastHit2D downRightDir = CastRay(new Vector2(-0.3f, 0.6f));
-                        if (downDir.collider != null || downLeftDir.collider != null || downRightDir.collider != null)
+                        RaycastHit2D upDir = CastRay(new Vector2(0, 1));
+                        RaycastHit2D upRightDir = CastRay(new Vector2(0.3f, 0.6f));
+                        RaycastHit2D upLeftDir = CastRay(new Vector2(-0.3f, 0.6f));
+                        if (upDir.collider != null || upRightDir.collider != null || upLeftDir.collider != null)
                         {
                             List<Collider2D> checks = new List<Collider2D>();
-                            checks.Add(downDir.collider);
-                            checks.Add(downLeftDir.collider);
-                            checks.Add(downRightDir.collider);
+                            checks.Add(upDir.collider);
+                            checks.Add(upRightDir.collider);
+                            checks.Add(upLeftDir.collider);
                             foreach (Collider2D c in checks)
                             {
                                 if (c != null)
@@ -131,14 +131,14 @@ public class Skeleton : Enemy
                         // Same sidestep for vertical moves, probing right and right-diagonally and
                         // going left on a "Room" hit.
                         RaycastHit2D rightDir = CastRay(new Vector2(1, 0));
-                        RaycastHit2D rightDownDir = CastRay(new Vector2(0.6f, 0.3f));
-                        RaycastHit2D rightUpDir = CastRay(new Vector2(0.6f, -0.3f));
-                        if (rightDir.collider != null || rightDownDir.collider != null || rightUpDir.collider != null)
+                        RaycastHit2D rightUpDir = CastRay(new Vector2(0.6f, 0.3f));
+                        RaycastHit2D rightDownDir = CastRay(new Vector2(0.6f, -0.3f));
+                        if (rightDir.collider != null || rightUpDir.collider != null || rightDownDir.collider != null)
                         {
                             List<Collider2D> checks = new List<Collider2D>();
                             checks.Add(rightDir.collider);
-                            checks.Add(rightDownDir.collider);
                             checks.Add(rightUpDir.collider);
+                            checks.Add(rightDownDir.collider);
                             foreach (Collider2D c in checks)
                             {
                                 if (c != null)

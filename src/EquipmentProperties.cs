@@ -118,7 +118,7 @@ public abstract class EquipmentProperties : MonoBehaviour
         return finalVector;
     }
 
-    /// <marker> When a bullet or weapon hits the target, say with twin blade</marker>
+    /// <summary> When a bullet or weapon hits the target, say with twin blade</summary>
     public virtual void OnDealtDamage() // Executed from AttackHitbox.cs
     {
 

@@ -13,7 +13,7 @@ public class GeneratorSettings : ScriptableObject
     public int minWells;
     public int maxWells;
     /// <summary>
-    /// Compared against Random.Range(0, 101), so this is a percentage from 0 to 100.
+    /// Compared against Random.Range(0, 100), so this is a percentage from 0 to 100.
     /// </summary>
     public float additionalWellChance;
     /// <summary>

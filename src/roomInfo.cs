@@ -57,8 +57,7 @@ public class roomInfo : MonoBehaviour
 
             if (player.GetRoom() == gameObject)
             {
-                bossBar.SetActive(false);
-                bossBar.GetComponent<UIBossBar>().bossEnemy = null;
+                bossBar.GetComponent<UIBossBar>().DisableSelf();
             }
             transform.Find("RoomEdgesPlayer").gameObject.SetActive(false);
         }

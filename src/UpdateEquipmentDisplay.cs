@@ -49,7 +49,7 @@ public class UpdateEquipmentDisplay : MonoBehaviour
         }
         else
         {
-            GameObject.Find("WepImg").GetComponent<Image>().color = new Color(255, 255, 255, 0);
+            wepIcon.transform.parent.GetComponent<Image>().color = new Color(255, 255, 255, 0); // WepImg
         }
 
         if (playerScript.spell != null)
